@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.ComponentModel;
+using System.Configuration;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
@@ -103,10 +104,10 @@ namespace dummyReader
         private RadCheckBox radCheckBoxUpdateCanada;
 
         private const string MYSQL_DATETIME_FORMAT = "yyyy-MM-dd HH:mm:ss";
-        private const string URL_WORLD = @"https://corona.lmao.ninja/v2/all";
-        private const string URL_COUNTRIES = @"https://corona.lmao.ninja/v2/countries";
-        private const string URL_STATES = @"https://corona.lmao.ninja/v2/states";
-        private const string URL_CANADA = @"https://api.covid19tracker.ca/summary/split";
+        private static readonly string URL_WORLD = ConfigurationManager.AppSettings["URL_WORLD"];
+        private static readonly string URL_COUNTRIES = ConfigurationManager.AppSettings["URL_COUNTRIES"];
+        private static readonly string URL_STATES = ConfigurationManager.AppSettings["URL_STATES"];
+        private static readonly string URL_CANADA = ConfigurationManager.AppSettings["URL_CANADA"];
         private const string URL_FLAGS = @"https://www.countryflags.io/{0}/flat/64.png";
         private const string URL_FLAGS_SHINY = @"https://www.countryflags.io/{0}/shiny/64.png";
         private const string TOPIC_WORLD_TOTALS = "COVID-19 World Totals";

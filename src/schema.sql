@@ -1,0 +1,32 @@
+-- The tables dummyReader reads and writes in the ticker's database.
+CREATE TABLE IF NOT EXISTS sr_users_hub (
+    ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    hub_name VARCHAR(255) NOT NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS custom_topic (
+    id INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    name VARCHAR(255) NOT NULL,
+    broadcastName VARCHAR(255),
+    hubID INT NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS custom (
+    ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    topicID INT NOT NULL,
+    output INT NOT NULL DEFAULT 1,
+    datafeedChar VARCHAR(255),
+    sourceID INT NOT NULL DEFAULT 0,
+    priority INT NOT NULL DEFAULT 0,
+    lastModified DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    KEY (topicID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS custom_tag (
+    customID INT NOT NULL,
+    `key` VARCHAR(64) NOT NULL,
+    `value` TEXT,
+    `type` VARCHAR(16) NOT NULL DEFAULT 'text',
+    PRIMARY KEY (customID, `key`),
+    FOREIGN KEY (customID) REFERENCES custom (ID) ON DELETE CASCADE
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
