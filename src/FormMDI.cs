@@ -110,9 +110,8 @@ namespace dummyReader
                     {
                         string country = x[0].Trim();
 
-                        // Keys on the same first column as the country table. Dictionary.Add
-                        // throws on a repeated key, and that ends loading through the catch below.
-                        if (!Globals.countryCodes.ContainsKey(country))
+                        // The first line for a province wins and later duplicates are ignored.
+                        if (!Globals.provinces.ContainsKey(country))
                         {
                             Province p = new Province();
 

@@ -301,6 +301,7 @@ namespace dummyReader
             }
             catch (Exception ex)
             {
+                errMsg = ex.Message;
                 ErrorLog.Log(ErrorLogType.Error, String.Format("{0}: Error connecting to the database: {1}", instanceName, ex.Message));
                 return false;
             }
@@ -540,7 +541,7 @@ namespace dummyReader
 
         /// <summary>
         /// A fresh connection is built from the current settings for each read. If it fails to
-        /// open, no Update runs, errMsg stays empty, and the read is reported as successful.
+        /// open, no Update runs and DBConnect leaves the error in errMsg.
         /// </summary>
         private void backgroundWorkerDatafeed_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -858,13 +859,14 @@ namespace dummyReader
                                 c.flag = (string)o["countryInfo"]["flag"];
                                 c.flag2 = String.Format(URL_FLAGS, c.ISO2.ToLower());
                                 c.flag3 = String.Format(URL_FLAGS_SHINY, c.ISO2.ToLower());
-                                // The table population is the fallback. TryParse then overwrites
-                                // it with the feed value, so the fallback survives only if the
-                                // feed field is missing or malformed. This holds because a failed
-                                // TryParse leaves 0, so a bad field actually stores 0 and the
-                                // fallback is lost.
+                                // The table population is the fallback. The feed value replaces
+                                // it only when the feed field parses.
                                 c.population = Globals.countryPopulation[countryName];
-                                Int32.TryParse((string)o["population"], out c.population);
+                                int population;
+                                if (Int32.TryParse((string)o["population"], out population))
+                                {
+                                    c.population = population;
+                                }
                                 Int32.TryParse((string)o["cases"], out c.confirmed);
                                 Int32.TryParse((string)o["todayCases"], out c.newcases);
                                 Int32.TryParse((string)o["deaths"], out c.deaths);
@@ -1352,9 +1354,7 @@ namespace dummyReader
                             catch (Exception e)
                             {
                                 errMsg = e.Message;
-                                // These messages use the UpdateStates() label even though they
-                                // come from the Canada pass.
-                                ErrorLog.Log(ErrorLogType.Error, instanceName + ": UpdateStates(): " + e.Message);
+                                ErrorLog.Log(ErrorLogType.Error, instanceName + ": UpdateCanada(): " + e.Message);
                             }
                         }
                     }
@@ -1452,7 +1452,7 @@ namespace dummyReader
                         catch (Exception e)
                         {
                             errMsg = e.Message;
-                            ErrorLog.Log(ErrorLogType.Error, instanceName + ": UpdateStates(): " + e.Message);
+                            ErrorLog.Log(ErrorLogType.Error, instanceName + ": UpdateCanada(): " + e.Message);
                         }
                     }
                     mtn.Commit();
@@ -1461,7 +1461,7 @@ namespace dummyReader
             catch (Exception e)
             {
                 errMsg = e.Message;
-                ErrorLog.Log(ErrorLogType.Error, instanceName + ": UpdateStates(): " + e.Message);
+                ErrorLog.Log(ErrorLogType.Error, instanceName + ": UpdateCanada(): " + e.Message);
             }
         }
 

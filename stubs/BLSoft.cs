@@ -2,7 +2,6 @@
 // files, the help actions, XML settings files and the update check, with only the members that
 // dummyReader calls.
 using System;
-using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;

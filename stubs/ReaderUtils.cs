@@ -30,19 +30,28 @@ namespace ReaderUtils
             }.ConnectionString;
         }
 
+        /// <summary>
+        /// A beat that can't reach the database is lost; the caller goes on.
+        /// </summary>
         public void HeartBeat(bool ok, string message, int interval)
         {
-            using (MySqlConnection conn = new MySqlConnection(connectionString))
+            try
             {
-                conn.Open();
-                MySqlCommand command = new MySqlCommand("INSERT INTO agent_status (module, machine, ok, message, `interval`, lastBeat) VALUES (@module, @machine, @ok, @message, @interval, NOW()) " +
-                    "ON DUPLICATE KEY UPDATE ok=@ok, message=@message, `interval`=@interval, lastBeat=NOW()", conn);
-                command.Parameters.AddWithValue("@module", ModuleName);
-                command.Parameters.AddWithValue("@machine", Environment.MachineName);
-                command.Parameters.AddWithValue("@ok", ok);
-                command.Parameters.AddWithValue("@message", message);
-                command.Parameters.AddWithValue("@interval", interval);
-                command.ExecuteNonQuery();
+                using (MySqlConnection conn = new MySqlConnection(connectionString))
+                {
+                    conn.Open();
+                    MySqlCommand command = new MySqlCommand("INSERT INTO agent_status (module, machine, ok, message, `interval`, lastBeat) VALUES (@module, @machine, @ok, @message, @interval, NOW()) " +
+                        "ON DUPLICATE KEY UPDATE ok=@ok, message=@message, `interval`=@interval, lastBeat=NOW()", conn);
+                    command.Parameters.AddWithValue("@module", ModuleName);
+                    command.Parameters.AddWithValue("@machine", Environment.MachineName);
+                    command.Parameters.AddWithValue("@ok", ok);
+                    command.Parameters.AddWithValue("@message", message);
+                    command.Parameters.AddWithValue("@interval", interval);
+                    command.ExecuteNonQuery();
+                }
+            }
+            catch (MySqlException)
+            {
             }
         }
     }
