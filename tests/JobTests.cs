@@ -238,6 +238,11 @@ namespace dummyReader.Tests
                 Assert.Equal(21, Db.Column("SELECT T.`key` FROM custom_tag T JOIN custom C ON C.ID=T.customID WHERE C.datafeedChar='United Kingdom'").Count);
                 Assert.Equal("GBR", Db.Tag(COUNTRIES, "United Kingdom", "iso3"));
                 Assert.Equal("5000000000", Db.Tag("COVID-19 World Totals", "world", "tests"));
+                Assert.Equal(Globals.countryPopulation["Germany"].ToString(), Db.Tag(COUNTRIES, "Germany", "population"));
+                Assert.Equal("500", Db.Tag("COVID-19 Region Totals", "Europe", "confirmed"));
+                Assert.Equal("0", Db.Tag("COVID-19 US Totals", "TX", "recovered"));
+                Assert.Equal("400", Db.Tag("COVID-19 US Totals", "NY", "recovered"));
+                Assert.Equal("0", Db.Tag("COVID-19 Canada Totals", "QC", "newCases"));
 
                 Served.Replace("/v2/countries", "\"cases\":300,", "\"cases\":333,");
                 Served.Replace("/v2/countries", "{\"country\":\"Japan\"", "{\"country\":\"Gone\"");
