@@ -2,6 +2,7 @@
 // files, the help actions, XML settings files and the update check, with only the members that
 // dummyReader calls.
 using System;
+using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
 using System.IO;
@@ -115,12 +116,27 @@ namespace BLSoft
 
         public static void StartProcessContactUs()
         {
-            Process.Start(URL_CONTACT);
+            Open(URL_CONTACT);
         }
 
         public static void StartProcessSupport()
         {
-            Process.Start(URL_SUPPORT);
+            Open(URL_SUPPORT);
+        }
+
+        /// <summary>
+        /// Opens the address with the system's default handler, or shows it where there is none.
+        /// </summary>
+        private static void Open(string url)
+        {
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Win32Exception)
+            {
+                MessageBox.Show(url);
+            }
         }
 
         public static void ShowAbout()

@@ -58,8 +58,11 @@ namespace Telerik.WinControls.UI
         public RadMenuSeparatorItem()
         {
             this.Enabled = false;
-            this.AutoSize = false;
-            this.Height = 6;
+        }
+
+        public override Size GetPreferredSize(Size constrainingSize)
+        {
+            return new Size(1, 7);
         }
 
         protected override void OnPaint(PaintEventArgs e)
