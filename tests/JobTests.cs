@@ -107,6 +107,8 @@ namespace dummyReader.Tests
                 Assert.True(Private.Get<Timer>(tab, "timerTestDatabase").Enabled);
 
                 Private.Get<TextBox>(tab, "textBoxMysqlPassword").Text = Db.PASSWORD;
+                Private.Click(tab, "timerTestDatabase_Tick");
+                Ui.Until(() => Private.Get<bool>(tab, "dbOK"));
                 Func<string> message = Ui.AnswerMessageBox(DialogResult.OK);
                 Private.Get<Button>(tab, "radButtonTestDBConnect").PerformClick();
                 Assert.Equal("Successful connection to database.", message());
@@ -277,7 +279,7 @@ namespace dummyReader.Tests
         }
 
         [Fact]
-        public void CheckForUpdatesGivesEachOfItsThreeAnswers()
+        public void CheckForUpdatesAndTheDailyTimerGiveEachOfTheThreeAnswers()
         {
             Ui.Run(() =>
             {
@@ -295,6 +297,10 @@ namespace dummyReader.Tests
                 Private.Click(mdi, "radMenuItemCheckForUpdates_Click");
                 Assert.Equal(String.Format("{0} is not in the Check For Updates database", App.Product), message());
                 Assert.False(status.IsLink);
+
+                Served.Reset();
+                Private.Click(mdi, "timerDaily_Tick");
+                Assert.Equal(String.Format("{0} is up-to-date", App.Product), status.Text);
                 App.Exit(mdi);
             });
         }
