@@ -295,7 +295,7 @@ namespace dummyReader.Tests
 
         public static Instance Settings(string name)
         {
-            return new Instance { name = name, MySQLPassword = Db.PASSWORD, flowURL = "127.0.0.1:18765/chameleon", updateCanada = true, enabled = false };
+            return new Instance { name = name, MySQLPassword = Db.PASSWORD, flowURL = "127.0.0.1:18765/chameleon", updateCanada = true };
         }
 
         public static FormMDI Start(params Instance[] instances)
@@ -350,12 +350,13 @@ namespace dummyReader.Tests
         }
 
         /// <summary>
-        /// Read Now, waiting for the read to finish.
+        /// Read Now on the Run page, waiting for the read to finish.
         /// </summary>
         public static string Read(FormMain tab)
         {
             TextBox status = Private.Get<TextBox>(tab, "textBoxStatus");
-            Private.Click(tab, "buttonReadNow_Click");
+            Private.Get<TabControl>(tab, "radPageViewMain").SelectedTab = Private.Get<TabPage>(tab, "radPageRun");
+            Private.Get<Button>(tab, "radButtonReadNow").PerformClick();
             Ui.Until(() => !status.Text.Contains("Reading Feed"));
             return status.Text;
         }

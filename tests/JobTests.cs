@@ -115,7 +115,7 @@ namespace dummyReader.Tests
                 Assert.True(Private.Get<bool>(tab, "dbOK"));
                 Assert.False(Private.Get<Timer>(tab, "timerTestDatabase").Enabled);
                 Assert.Equal(new[] { "Global", "Sports", "News" }, Private.Get<ComboBox>(tab, "comboBoxContentGroup").Items.Cast<string>());
-                Assert.Equal(new[] { "Reader Inactive" }, Db.Column("SELECT message FROM agent_status WHERE module='Custom' AND ok=1"));
+                Assert.Equal(new[] { "Reader Active" }, Db.Column("SELECT message FROM agent_status WHERE module='Custom' AND ok=1"));
                 Assert.Equal(Db.Column("SELECT id FROM sources WHERE name='Sample Media'").Single(), Private.Get<int>(tab, "dataSourceID").ToString());
 
                 Private.Get<TextBox>(tab, "textBoxMysqlPassword").Text = "wrong";
@@ -168,7 +168,6 @@ namespace dummyReader.Tests
             {
                 Instance instance = App.Settings("alpha");
                 instance.contentGroup = "Sports";
-                instance.enabled = true;
                 instance.updateCountries = instance.updateUS = instance.updateCanada = false;
                 instance.updateWorld = true;
                 FormMDI mdi = App.Start(instance);
@@ -189,12 +188,14 @@ namespace dummyReader.Tests
             {
                 Instance instance = App.Settings("alpha");
                 instance.clockInterval = 1;
+                instance.enabled = false;
                 instance.updateCountries = instance.updateUS = instance.updateCanada = false;
                 instance.updateWorld = true;
                 FormMDI mdi = App.Start(instance);
                 FormMain tab = App.Tabs(mdi)[0];
                 Timer timer = Private.Get<Timer>(tab, "timerDatafeed");
                 Assert.False(timer.Enabled);
+                Assert.False(Private.Get<Button>(tab, "radButtonReadNow").Enabled);
 
                 Private.Click(tab, "radButtonPlayPause_Click");
                 Assert.True(timer.Enabled);

@@ -66,7 +66,6 @@ namespace dummyReader.Tests
             Ui.Run(() =>
             {
                 Instance instance = App.Settings("alpha");
-                instance.enabled = true;
                 FormMDI mdi = App.Start(instance);
                 FormMain tab = App.Tabs(mdi)[0];
 
@@ -87,7 +86,6 @@ namespace dummyReader.Tests
             Ui.Run(() =>
             {
                 Instance instance = App.Settings("alpha");
-                instance.enabled = true;
                 instance.updateCountries = instance.updateUS = instance.updateWorld = false;
                 FormMDI mdi = App.Start(instance);
 
