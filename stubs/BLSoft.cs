@@ -7,7 +7,6 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -16,19 +15,23 @@ namespace BLSoft
     public static class SingleApplication
     {
         /// <summary>
-        /// Runs the main form unless another copy of the program already runs; a second start ends
-        /// at once.
+        /// Runs the main form unless another copy of the program already runs, which holds the lock
+        /// on a file named after the product; a second start ends at once.
         /// </summary>
         public static void Run(Form form)
         {
-            bool createdNew;
-            using (Mutex mutex = new Mutex(true, String.Format("{0} {1}", Application.CompanyName, Application.ProductName), out createdNew))
+            string file = Path.Combine(Path.GetTempPath(), String.Format("{0} {1}.lock", Application.CompanyName, Application.ProductName));
+            using (FileStream lockFile = new FileStream(file, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
-                if (createdNew)
+                try
                 {
-                    Application.Run(form);
-                    mutex.ReleaseMutex();
+                    lockFile.Lock(0, 1);
                 }
+                catch (IOException)
+                {
+                    return;
+                }
+                Application.Run(form);
             }
         }
     }
