@@ -339,7 +339,12 @@ namespace dummyReader.Tests
         /// </summary>
         public static FormMain Setup(FormMain tab)
         {
-            Private.Get<TabControl>(tab, "radPageViewMain").SelectedTab = Private.Get<TabPage>(tab, "radPageSetup");
+            return Page(tab, "radPageSetup");
+        }
+
+        private static FormMain Page(FormMain tab, string page)
+        {
+            Private.Get<TabControl>(tab, "radPageViewMain").SelectedTab = Private.Get<TabPage>(tab, page);
             return tab;
         }
 
@@ -355,8 +360,7 @@ namespace dummyReader.Tests
         public static string Read(FormMain tab)
         {
             TextBox status = Private.Get<TextBox>(tab, "textBoxStatus");
-            Private.Get<TabControl>(tab, "radPageViewMain").SelectedTab = Private.Get<TabPage>(tab, "radPageRun");
-            Private.Get<Button>(tab, "radButtonReadNow").PerformClick();
+            Private.Get<Button>(Page(tab, "radPageRun"), "radButtonReadNow").PerformClick();
             Ui.Until(() => !status.Text.Contains("Reading Feed"));
             return status.Text;
         }
