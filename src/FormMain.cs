@@ -438,10 +438,13 @@ namespace dummyReader
                     while (dr2.Read())
                     {
                         string spaceName = dr2.GetString(1);
-                        // A hub name that equals "Global" or repeats an earlier name makes Add
-                        // throw, and this exception is not caught here.
-                        contentGroups.Add(spaceName, dr2.GetInt32(0));
-                        comboBoxContentGroup.Items.Add(spaceName);
+                        // The first group of a name wins, so a hub named "Global" or repeating an
+                        // earlier name is left out of the list.
+                        if (!contentGroups.ContainsKey(spaceName))
+                        {
+                            contentGroups.Add(spaceName, dr2.GetInt32(0));
+                            comboBoxContentGroup.Items.Add(spaceName);
+                        }
                     }
                 }
                 // The saved group is reselected by text. If it no longer exists, the selection
@@ -1319,14 +1322,13 @@ namespace dummyReader
                                 province.provinceFrench = Globals.provinces[code].provinceFrench;
                                 province.population = Globals.provinces[code].population;
                                 province.confirmed = (int)o["total_cases"];
-                                // Only these change fields are null-checked, and a null is stored
-                                // as 0. The other change and total fields are cast directly, so a
-                                // null in any of them throws and drops the province.
+                                // A null change field is stored as 0. The total fields are cast
+                                // directly, so a null in any of them throws and drops the province.
                                 province.newcases = (o["change_cases"].Type == JTokenType.Null) ? 0 : (int)o["change_cases"];
                                 province.deaths = (int)o["total_fatalities"];
                                 province.newdeaths = (o["change_fatalities"].Type == JTokenType.Null) ? 0 : (int)o["change_fatalities"];
                                 province.recovered = (int)o["total_recoveries"];
-                                province.newrecovered = (int)o["change_recoveries"];
+                                province.newrecovered = (o["change_recoveries"].Type == JTokenType.Null) ? 0 : (int)o["change_recoveries"];
                                 // Active cases are derived, not read. For example, 5000 confirmed
                                 // − 100 deaths − 4000 recovered gives 900. Unlike the state
                                 // figure, this result is not clamped at 0.
@@ -1339,15 +1341,15 @@ namespace dummyReader
                                 // vaccinated is total doses minus fully vaccinated. For example,
                                 // 900 doses − 300 fully vaccinated gives 600.
                                 province.vaccinated = province.vaccinations - province.fullyVaccinated;
-                                province.newVaccinations = (int)o["change_vaccinations"];
-                                province.newVaccinationsDistributed = (int)o["change_vaccines_distributed"];
+                                province.newVaccinations = (o["change_vaccinations"].Type == JTokenType.Null) ? 0 : (int)o["change_vaccinations"];
+                                province.newVaccinationsDistributed = (o["change_vaccines_distributed"].Type == JTokenType.Null) ? 0 : (int)o["change_vaccines_distributed"];
                                 province.hospitalizations = (int)o["total_hospitalizations"];
-                                province.changeHospitalizations = (int)o["change_hospitalizations"];
+                                province.changeHospitalizations = (o["change_hospitalizations"].Type == JTokenType.Null) ? 0 : (int)o["change_hospitalizations"];
                                 province.hospitalizations = (int)o["total_hospitalizations"];
-                                province.changeHospitalizations = (int)o["change_hospitalizations"];
+                                province.changeHospitalizations = (o["change_hospitalizations"].Type == JTokenType.Null) ? 0 : (int)o["change_hospitalizations"];
                                 province.criticalCases = (int)o["total_criticals"];
-                                province.changeCriticalCases = (int)o["change_criticals"];
-                                province.newBoosters1 = (int)o["change_boosters_1"];
+                                province.changeCriticalCases = (o["change_criticals"].Type == JTokenType.Null) ? 0 : (int)o["change_criticals"];
+                                province.newBoosters1 = (o["change_boosters_1"].Type == JTokenType.Null) ? 0 : (int)o["change_boosters_1"];
                                 province.boosters1 = (int)o["total_boosters_1"];
                                 provinces.Add(province);
                             }

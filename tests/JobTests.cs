@@ -95,7 +95,7 @@ namespace dummyReader.Tests
         [Fact]
         public void TestConnectsToTheDatabaseLoadsTheContentGroupsAndBeats()
         {
-            Db.Execute("INSERT INTO sr_users_hub (hub_name) VALUES ('Sports'), ('News')");
+            Db.Execute("INSERT INTO sr_users_hub (hub_name) VALUES ('Sports'), ('News'), ('Sports'), ('Global')");
             Ui.Run(() =>
             {
                 Instance instance = App.Settings("alpha");
@@ -245,6 +245,7 @@ namespace dummyReader.Tests
                 Assert.Equal("0", Db.Tag("COVID-19 US Totals", "TX", "recovered"));
                 Assert.Equal("400", Db.Tag("COVID-19 US Totals", "NY", "recovered"));
                 Assert.Equal("0", Db.Tag("COVID-19 Canada Totals", "QC", "newCases"));
+                Assert.Equal("0", Db.Tag("COVID-19 Canada Totals", "QC", "newrecovered"));
 
                 Served.Replace("/v2/countries", "\"cases\":300,", "\"cases\":333,");
                 Served.Replace("/v2/countries", "{\"country\":\"Japan\"", "{\"country\":\"Gone\"");
