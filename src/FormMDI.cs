@@ -375,7 +375,11 @@ namespace dummyReader
             // the installer.
             this.toolStripStatusLabel1.IsLink = false;
                         
-            if (!m_upToDate)
+            if (e.Error != null)
+            {
+                this.toolStripStatusLabel1.Text = string.Format("Could not check for updates: {0}", e.Error.Message);
+            }
+            else if (!m_upToDate)
             {
                 // An empty current version means the product could not be found. That is shown
                 // instead of an update notice.
@@ -460,7 +464,7 @@ namespace dummyReader
 
             this.toolStripStatusLabel1.IsLink = false;
 
-            if (!CheckForUpdates.IsUpToDate(Application.ProductName, Application.ProductVersion))
+            if (!CheckForUpdates.IsUpToDate(Application.ProductName.Replace("-", ""), Application.ProductVersion))
             {
                 if (CheckForUpdates.GetCurrentVersion(Application.ProductName).Length == 0)
                 {
