@@ -250,11 +250,11 @@ namespace dummyReader
                 FormMain child = new FormMain();
 
                 // The dialog returns the name in Tag. An empty name creates no tab.
-                string instance = (string)form.Tag;
+                string name = (string)form.Tag;
 
-                if (instance.Length > 0)
+                if (name.Length > 0)
                 {
-                        child.instance = instance;       
+                        child.InstanceName = name;       
 
                        child.MdiParent = this;
                        child.Show();                        

@@ -257,7 +257,7 @@ namespace dummyReader
 
         public void Settings(Instance instance)
         {
-            this.instance = instance.name;
+            InstanceName = instance.name;
             MySQLServer = instance.MySQLServer;
             MySQLUserid = instance.MySQLUserid;
             MySQLPassword = instance.MySQLPassword;
@@ -276,7 +276,7 @@ namespace dummyReader
         /// The instance name, form caption and text box are set together. textBoxInstance's
         /// TextChanged handler then sets them again to the same value.
         /// </summary>
-        public string instance { set { textBoxInstance.Text = this.Text = instanceName = value; } }
+        public string InstanceName { set { textBoxInstance.Text = this.Text = instanceName = value; } }
 
 
 
@@ -433,17 +433,17 @@ namespace dummyReader
                 // "Global" maps to a null hubID, which selects the topics whose hubID IS NULL.
                 contentGroups.Add("Global", null);
                 dbCommandGUI.CommandText = "SELECT ID, hub_name FROM sr_users_hub";
-                using (MySqlDataReader dr2 = dbCommandGUI.ExecuteReader())
+                using (MySqlDataReader dr = dbCommandGUI.ExecuteReader())
                 {
-                    while (dr2.Read())
+                    while (dr.Read())
                     {
-                        string spaceName = dr2.GetString(1);
+                        string hubName = dr.GetString(1);
                         // The first group of a name wins, so a hub named "Global" or repeating an
                         // earlier name is left out of the list.
-                        if (!contentGroups.ContainsKey(spaceName))
+                        if (!contentGroups.ContainsKey(hubName))
                         {
-                            contentGroups.Add(spaceName, dr2.GetInt32(0));
-                            comboBoxContentGroup.Items.Add(spaceName);
+                            contentGroups.Add(hubName, dr.GetInt32(0));
+                            comboBoxContentGroup.Items.Add(hubName);
                         }
                     }
                 }
@@ -1544,12 +1544,12 @@ namespace dummyReader
                         if (!dr.IsDBNull(1))
                         {
                             int id = dr.GetInt32(0);
-                            string country = dr.GetString(1);
+                            string datafeedChar = dr.GetString(1);
                             // Only the first row per datafeedChar is kept. If a key appears twice,
                             // the later rows are not tracked, updated or deleted.
-                            if (!customIDs.ContainsKey(country))
+                            if (!customIDs.ContainsKey(datafeedChar))
                             {
-                                customIDs.Add(country, id);
+                                customIDs.Add(datafeedChar, id);
                             }
                         }
                     }
