@@ -108,14 +108,14 @@ namespace dummyReader
 
                     if (x.Length == 4)
                     {
-                        string country = x[0].Trim();
+                        string code = x[0].Trim();
 
                         // The first line for a province wins and later duplicates are ignored.
-                        if (!Globals.provinces.ContainsKey(country))
+                        if (!Globals.provinces.ContainsKey(code))
                         {
                             Province p = new Province();
 
-                            p.code = country;
+                            p.code = code;
                             p.province = x[1];
                             p.provinceFrench = x[2];
                             // If the population does not parse, it is left at 0.
@@ -181,13 +181,13 @@ namespace dummyReader
                     if (x.Length == 2)
                     {
                         string state = x[0].Trim();
-                        string region = x[1].Trim();
+                        string code = x[1].Trim();
 
                         // The first abbreviation line for a state wins and later duplicates are
                         // ignored.
                         if (!Globals.stateCodes.ContainsKey(state))
                         {
-                            Globals.stateCodes.Add(state, region);
+                            Globals.stateCodes.Add(state, code);
                         }
                     }
                 }
@@ -233,9 +233,7 @@ namespace dummyReader
             // InvalidCastException here.
             foreach (FormMain form in this.radDock.MdiChildren)
             {
-                Instance instance = form.GetInstance();
-
-                Globals.instances.Add(instance);
+                Globals.instances.Add(form.GetInstance());
             }
 
             XmlHelper.Serialize(Globals.instances, Globals.instancesFile, true);
